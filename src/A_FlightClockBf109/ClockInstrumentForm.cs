@@ -537,13 +537,14 @@ namespace FlightClockBf109
 			{
 				EnviroData.read();
 				AcfSystemsData.read();
+				MiscData.read();
 				simPaused1 = MiscData.data.SimPaused == 1;
 
 				sldrUTCHours.Value = EnviroData.data.LocalTimeHours;
 				sldrUTCMinutes.Value = EnviroData.data.LocalTimeMinutes;
 
 				ButtonData.getButtonPress();                               // which button was pressed?
-				if (btns.Contains(ButtonData.data.ButtonPressed))          // if it's one of ours, do the easily detectable actions
+				if (btns.Contains(ButtonData.data.ButtonPressed.Split('|')[0]))          // if it's one of ours, do the easily detectable actions
 				{
 					adjustTimeValues(ButtonData.data.ButtonPressed);
 					ButtonData.removeButtonPress();

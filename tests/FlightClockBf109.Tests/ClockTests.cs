@@ -1,8 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using FlightClockBf109;
+using MemoryMap;
+using PerpetuumSoft.Instrumentation.Drawing;
 using PerpetuumSoft.Instrumentation.Model;
 using Utility;
 using Xunit;
@@ -18,10 +22,29 @@ public class ClockTests : IDisposable
 	// the form as Program makes it; the ini goes to a temp folder before it is shown
 	ClockInstrumentForm start()
 	{
+		simulator("hours=0", "minutes=0", "dark=0", "paused=0", "button=");
 		form = new ClockInstrumentForm();
 		ApplicationSettings.iniPathInstrument = Path.Combine(folder, "Coords.ini");
 		form.Show();
 		return form;
+	}
+
+	// what the simulator's interface writes into the maps
+	static void simulator(params string[] values)
+	{
+		SimInterface.Program.Main(values);
+	}
+
+	// runs the form's timers until done, or for the time given
+	static bool until(Func<bool> done, int milliseconds = 3000)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done() && watch.ElapsedMilliseconds < milliseconds)
+		{
+			Application.DoEvents();
+			Thread.Sleep(10);
+		}
+		return done();
 	}
 
 	T field<T>(string name)
@@ -51,7 +74,7 @@ public class ClockTests : IDisposable
 		{
 			Assert.NotNull(field<Element>(name));
 		}
-		Assert.True(field<Timer>("refresh_Timer").Enabled);
+		Assert.True(field<System.Windows.Forms.Timer>("refresh_Timer").Enabled);
 		Assert.True(form.Visible);
 	}
 
@@ -90,5 +113,79 @@ public class ClockTests : IDisposable
 		Assert.Equal("WWII", InstrumentSettings.instrumentLighting);
 		Assert.False(InstrumentSettings.enableNightMode);
 		Assert.False(InstrumentSettings.instrumentLicensed);
+	}
+
+	[Fact]
+	public void SimulatorTimeMovesTheHands()
+	{
+		start();
+		simulator("hours=3", "minutes=45.5");
+		Assert.True(until(() => field<Slider>("sldrUTCHours").Value == 3 && field<Slider>("sldrUTCMinutes").Value == 45.5));
+	}
+
+	[Fact]
+	public void DarknessLightsTheDialAsSet()
+	{
+		start();
+		Group night = field<Group>("nightLighting"), wwii = field<Group>("WWIILighting");
+		simulator("dark=1");
+		Assert.True(until(() => night.Visible));
+		Assert.False(wwii.Visible);
+
+		InstrumentSettings.enableNightMode = false;
+		Assert.True(until(() => !night.Visible));
+
+		InstrumentSettings.enableNightMode = true;
+		InstrumentSettings.instrumentLighting = "WWII";
+		Assert.True(until(() => wwii.Visible));
+		simulator("dark=0");
+		Assert.True(until(() => !wwii.Visible));
+		Assert.False(night.Visible);
+	}
+
+	[Fact]
+	public void SimulatorButtonsWorkTheStopwatchAndTheRing()
+	{
+		start();
+		Slider ring = field<Slider>("sldrSecondHand"), minutes = field<Slider>("sldrLMinutes"), hours = field<Slider>("sldrLHours");
+		simulator("button=Clk_Sync");
+		Assert.True(until(() => field<int>("fineADJMode") == 1));
+		Assert.All(File.ReadAllBytes(ButtonData.filePath), b => Assert.Equal(0, b));
+		simulator("button=Clk_Sync");
+		Assert.True(until(() => field<int>("fineADJMode") == 2));
+		minutes.Value = 5;
+		hours.Value = 2;
+		simulator("button=Clk_Sync");
+		Assert.True(until(() => field<int>("fineADJMode") == 0));
+		Assert.Equal(0, minutes.Value);
+		Assert.Equal(0, hours.Value);
+
+		simulator("button=AddHour|Pressed");
+		Assert.True(until(() => ring.Value > 300 && ring.Value < 350));
+		simulator("button=AddHour|Released");
+		Assert.True(until(() => !field<bool>("buttonHeld")));
+		double stopped = ring.Value;
+		until(() => false, 300);
+		Assert.Equal(stopped, ring.Value);
+
+		simulator("button=SubHour|Pressed");
+		Assert.True(until(() => ring.Value > stopped + 2));
+		simulator("button=SubHour|Released");
+		Assert.True(until(() => !field<bool>("buttonHeld")));
+	}
+
+	[Fact]
+	public void StopwatchRunsWhileTheSimulatorIsNotPaused()
+	{
+		start();
+		Slider minutes = field<Slider>("sldrLMinutes");
+		simulator("button=Clk_Sync");
+		Assert.True(until(() => minutes.Value >= 1));
+
+		simulator("paused=1");
+		Assert.True(until(() => field<bool>("simPaused1")));
+		double paused = minutes.Value;
+		until(() => false, 1500);
+		Assert.Equal(paused, minutes.Value);
 	}
 }
