@@ -599,7 +599,7 @@ namespace FlightClockBf109
 					instFrm.ContextMenuStrip = null;
 				break;
 				default:
-					instFrm.ContextMenuStrip = cmndContxtInstrFm;
+					instFrm.ContextMenuStrip = InstrumentSettings.lockInstrument ? null : cmndContxtInstrFm;
 					this.Cursor = Cursors.Default;
 				break;
 			}
