@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -50,6 +51,17 @@ public class ClockTests : IDisposable
 	T field<T>(string name)
 	{
 		return (T)typeof(ClockInstrumentForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+	}
+
+	// what the user does on the instrument, through the widget's own handlers
+	void user(string handler, EventArgs e)
+	{
+		typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(field<Control>("instFrm"), new object[] { e });
+	}
+
+	void mouse(string handler, int x, int y, int delta = 0)
+	{
+		user(handler, new MouseEventArgs(MouseButtons.Left, 1, x, y, delta));
 	}
 
 	public void Dispose()
@@ -187,5 +199,97 @@ public class ClockTests : IDisposable
 		double paused = minutes.Value;
 		until(() => false, 1500);
 		Assert.Equal(paused, minutes.Value);
+	}
+
+	[Fact]
+	public void ContextMenuLocksTogglesTheBezelResetsAndCloses()
+	{
+		start();
+		ToolStripMenuItem lockPosition = field<ToolStripMenuItem>("cmndContxtInstrFmLock"), bezel = field<ToolStripMenuItem>("cmndContxtInstrFmBezel");
+		lockPosition.PerformClick();
+		Assert.Equal("True", IniFiles.ReadInstrumentIni("STARTUP", "Position_Locked"));
+		mouse("OnMouseWheel", 100, 100, 120);
+		Assert.Equal(1.0, field<double>("displayScale"));
+		Assert.False(field<ToolStripMenuItem>("dmmyCmndContxtInstrFmResize").Enabled);
+		lockPosition.PerformClick();
+		Assert.Equal("False", IniFiles.ReadInstrumentIni("STARTUP", "Position_Locked"));
+
+		bezel.PerformClick();
+		Assert.False(field<Group>("displayBezel").Visible);
+		Assert.Equal("False", IniFiles.ReadInstrumentIni("DisplayBezel", "Visible"));
+		bezel.PerformClick();
+		Assert.True(field<Group>("displayBezel").Visible);
+		Assert.Null(IniFiles.ReadInstrumentIni("DisplayBezel", "Visible"));
+
+		mouse("OnMouseWheel", 100, 100, 480);
+		field<ToolStripMenuItem>("dmmyCmndContxtInstrFmResize").PerformClick();
+		Assert.Equal(1.0, field<double>("displayScale"));
+		field<ToolStripMenuItem>("cmndContxtInstrFmClose").PerformClick();
+		Assert.True(form.IsDisposed);
+	}
+
+	[Fact]
+	public void WheelAndKeysZoomAndSaveTheScale()
+	{
+		start();
+		mouse("OnMouseWheel", 100, 100, 240);
+		Assert.Equal(1.015, field<double>("displayScale"), 6);
+		Assert.Equal(new Size(203, 233), form.Size);
+		user("OnKeyDown", new KeyEventArgs(Keys.Add));
+		user("OnKeyDown", new KeyEventArgs(Keys.Subtract));
+		user("OnKeyDown", new KeyEventArgs(Keys.Subtract));
+		Assert.Equal(1.0075, field<double>("displayScale"), 6);
+		Assert.Equal(1.0075, double.Parse(IniFiles.ReadInstrumentIni("Zoom", "ZoomScale")), 6);
+		Assert.Equal(1.0075, field<PerpetuumSoft.Instrumentation.Windows.Forms.IndicatorWidget>("instFrm").ZoomScale, 6);
+	}
+
+	[Fact]
+	public void SavedStateIsReadBackAtTheNextStart()
+	{
+		ApplicationSettings.iniPathInstrument = Path.Combine(folder, "Coords.ini");
+		IniFiles.WriteInstrumentIni("STARTUP", "Screen", "3");
+		IniFiles.WriteInstrumentIni("STARTUP", "X", "40");
+		IniFiles.WriteInstrumentIni("STARTUP", "Y", "30");
+		IniFiles.WriteInstrumentIni("STARTUP", "Position_Locked", "True");
+		IniFiles.WriteInstrumentIni("Zoom", "ZoomScale", "1.5");
+		IniFiles.WriteInstrumentIni("DisplayBezel", "Visible", "False");
+		start();
+		Assert.Equal(new Point(40, 30), form.Location);
+		Assert.True(field<bool>("instFormLocked"));
+		Assert.True(field<ToolStripMenuItem>("cmndContxtInstrFmLock").Checked);
+		Assert.Equal(new Size(300, 345), form.Size);
+		Assert.False(field<Group>("displayBezel").Visible);
+	}
+
+	[Fact]
+	public void DialAndKnobWorkTheStopwatchAndTheRing()
+	{
+		start();
+		mouse("OnMouseDown", 100, 140);
+		mouse("OnMouseUp", 100, 140);
+		Assert.Equal(1, field<int>("fineADJMode"));
+
+		Slider ring = field<Slider>("sldrSecondHand");
+		mouse("OnMouseDown", 100, 214);
+		Assert.Equal(87.5 * 1.3, field<Joint>("jointSM").Radius);
+		mouse("OnMouseMove", 99, 190);
+		Assert.Equal(50, field<Slider>("sldrSeconds").Value);
+		Assert.Equal(1, ring.Value);
+		mouse("OnMouseMove", 101, 190);
+		Assert.Equal(0, ring.Value);
+		mouse("OnMouseMove", 110, 214);
+		Assert.Equal(359, ring.Value);
+		mouse("OnMouseUp", 110, 214);
+		Assert.Equal(87.5, field<Joint>("jointSM").Radius);
+
+		mouse("OnMouseMove", 28, 208);
+		Assert.Equal(Cursors.Hand, form.Cursor);
+		Assert.Null(field<Control>("instFrm").ContextMenuStrip);
+		mouse("OnMouseMove", 100, 140);
+		Assert.Equal(Cursors.Default, form.Cursor);
+		Assert.NotNull(field<Control>("instFrm").ContextMenuStrip);
+		InstrumentSettings.lockInstrument = true;
+		mouse("OnMouseMove", 100, 141);
+		Assert.Null(field<Control>("instFrm").ContextMenuStrip);
 	}
 }
