@@ -21,13 +21,12 @@ public class ClockTests : IDisposable
 	ClockInstrumentForm form;
 
 	// the form as Program makes it; the ini goes to a temp folder before it is shown
-	ClockInstrumentForm start()
+	void start()
 	{
 		simulator("hours=0", "minutes=0", "dark=0", "paused=0", "button=");
 		form = new ClockInstrumentForm();
 		ApplicationSettings.iniPathInstrument = Path.Combine(folder, "Coords.ini");
 		form.Show();
-		return form;
 	}
 
 	// what the simulator's interface writes into the maps
