@@ -17,10 +17,7 @@ namespace MemoryMap
 		public static void openOrCreate()
 		{
 			FileStream file = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-			if (file.Length < size)
-			{
-				file.SetLength(size);
-			}
+			file.SetLength(size);
 			map = MemoryMappedFile.CreateFromFile(file, null, size, MemoryMappedFileAccess.ReadWrite, null, HandleInheritability.None, false);
 		}
 
