@@ -21,7 +21,7 @@ using PerpetuumSoft.Instrumentation.Windows.Forms;
 namespace FlightClockBf109
 {
 	/// <summary>
-	/// Summary description for Form1.
+	/// The Bf109 cockpit clock instrument.
 	/// </summary>
 	sealed public class ClockInstrumentForm : System.Windows.Forms.Form
 	{
@@ -220,7 +220,7 @@ namespace FlightClockBf109
 		}
 		//==================
 
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void ClockInstrumentForm_Load(object sender, System.EventArgs e)
 		{
 			sldrSeconds = instFrm.Instrument.GetObject ("SECONDHAND") as Slider;
 			sldrUTCHours = instFrm.Instrument.GetObject("UTC_HOURS") as Slider;
@@ -497,7 +497,7 @@ namespace FlightClockBf109
 		}
 
 
-		private void cmndContxtInstrFmLock_Click(object sender, System.EventArgs e)
+		private void ClockInstrumentForm_Deactivate(object sender, System.EventArgs e)
 		{
 			this.saveInstrumentPosition();
 		}
@@ -512,7 +512,7 @@ namespace FlightClockBf109
 			Cursor.Current = Cursors.Default;
 		}
 
-		private void cmndContxtInstrFmLock_CheckedChanged(object sender, System.EventArgs e)
+		private void cmndContxtInstrFmLock_Click(object sender, System.EventArgs e)
 		{
 			Utility.IniFiles.WriteInstrumentIni("STARTUP", "Position_Locked", cmndContxtInstrFmLock.Checked.ToString());
 			this.instFormLocked = cmndContxtInstrFmLock.Checked;
@@ -524,7 +524,7 @@ namespace FlightClockBf109
 			this.zoom(displayScale);
 		}
 
-		private void cmndContxtInstrFmGrab_CheckedChanged(object sender, System.EventArgs e)
+		private void cmndContxtInstrFmLock_CheckedChanged(object sender, System.EventArgs e)
 		{
 			dmmyCmndContxtInstrFmResize.Enabled = !cmndContxtInstrFmLock.Checked;
 		}
@@ -565,7 +565,7 @@ namespace FlightClockBf109
 		}
 
 
-		private void instFrm_Click(object sender, System.EventArgs e)
+		private void cmndContxtInstrFmClose_Click(object sender, System.EventArgs e)
 		{
 			Close();
 		}
@@ -713,8 +713,8 @@ namespace FlightClockBf109
 			this.cmndContxtInstrFmLock.Size = new System.Drawing.Size(185, 22);
 			this.cmndContxtInstrFmLock.Text = "Lock Position";
 			this.cmndContxtInstrFmLock.ToolTipText = "Locks the location of the instrument";
-			this.cmndContxtInstrFmLock.CheckedChanged += new System.EventHandler(this.cmndContxtInstrFmGrab_CheckedChanged);
-			this.cmndContxtInstrFmLock.Click += new System.EventHandler(this.cmndContxtInstrFmLock_CheckedChanged);
+			this.cmndContxtInstrFmLock.CheckedChanged += new System.EventHandler(this.cmndContxtInstrFmLock_CheckedChanged);
+			this.cmndContxtInstrFmLock.Click += new System.EventHandler(this.cmndContxtInstrFmLock_Click);
 			// 
 			// cmndContxtInstrFmBezel
 			// 
@@ -750,7 +750,7 @@ namespace FlightClockBf109
 			this.cmndContxtInstrFmClose.Size = new System.Drawing.Size(185, 22);
 			this.cmndContxtInstrFmClose.Text = "Close Window";
 			this.cmndContxtInstrFmClose.ToolTipText = "Close program meter";
-			this.cmndContxtInstrFmClose.Click += new System.EventHandler(this.instFrm_Click);
+			this.cmndContxtInstrFmClose.Click += new System.EventHandler(this.cmndContxtInstrFmClose_Click);
 			// 
 			// refresh_Timer
 			// 
@@ -781,8 +781,8 @@ namespace FlightClockBf109
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.TopMost = true;
 			this.TransparencyKey = System.Drawing.Color.DarkSlateGray;
-			this.Deactivate += new System.EventHandler(this.cmndContxtInstrFmLock_Click);
-			this.Load += new System.EventHandler(this.Form1_Load);
+			this.Deactivate += new System.EventHandler(this.ClockInstrumentForm_Deactivate);
+			this.Load += new System.EventHandler(this.ClockInstrumentForm_Load);
 			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.instFrm_OnKeyDown);
 			this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.instFrm_MouseDown);
 			this.cmndContxtInstrFm.ResumeLayout(false);
