@@ -43,7 +43,7 @@ namespace FlightClockBf109
 		private double displayScale = 1.0;
 		private int fineADJMode = 0;
 		private bool buttonHeld = false;
-		private bool simPaused1 = false;
+		private bool simPaused = false;
 		string btnPressed = "AddHour";
 		double seconds;
 
@@ -56,8 +56,8 @@ namespace FlightClockBf109
 		private System.Windows.Forms.ToolStripMenuItem cmndContxtInstrFmLock;
 		private System.Windows.Forms.ToolStripMenuItem cmndContxtInstrFmBezel;
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
-		private System.Windows.Forms.ToolStripMenuItem dmmyCmndContxtInstrFmResize;
-		private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
+		private System.Windows.Forms.ToolStripMenuItem cmndContxtInstrFmResize;
+		private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
 		private System.Windows.Forms.ToolStripMenuItem cmndContxtInstrFmClose;
 		private System.Windows.Forms.Timer button_Timer;
 
@@ -78,7 +78,7 @@ namespace FlightClockBf109
 					"\\Instruments\\" + InstrumentSettings.panelName + "_" + InstrumentSettings.instrumentNumber + "_Coords.ini");
 
 				this.cmndContxtInstrFmClose.Visible = false;
-				this.toolStripMenuItem1.Visible = false;
+				this.toolStripSeparator2.Visible = false;
 
 				data.ipEndPoint_instrId = IPAddress.Parse(InstrumentSettings.interfaceIPAddress.Trim());
 				data.portNumber_instrId = InstrumentSettings.interfacePortNumber;
@@ -526,7 +526,7 @@ namespace FlightClockBf109
 
 		private void cmndContxtInstrFmLock_CheckedChanged(object sender, System.EventArgs e)
 		{
-			dmmyCmndContxtInstrFmResize.Enabled = !cmndContxtInstrFmLock.Checked;
+			cmndContxtInstrFmResize.Enabled = !cmndContxtInstrFmLock.Checked;
 		}
 
 		private void refresh_Timer_Tick (object sender, System.EventArgs e)
@@ -538,7 +538,7 @@ namespace FlightClockBf109
 				EnviroData.read();
 				AcfSystemsData.read();
 				MiscData.read();
-				simPaused1 = MiscData.data.SimPaused == 1;
+				simPaused = MiscData.data.SimPaused == 1;
 
 				sldrUTCHours.Value = EnviroData.data.LocalTimeHours;
 				sldrUTCMinutes.Value = EnviroData.data.LocalTimeMinutes;
@@ -607,7 +607,7 @@ namespace FlightClockBf109
 
 		private void button_Timer_Tick(object sender, EventArgs e)
 		{
-			if (fineADJMode == 1 && simPaused1 == false)
+			if (fineADJMode == 1 && simPaused == false)
 			{
 				if ((sldrLMinutes.Value + 1) > 60)
 				{
@@ -665,8 +665,8 @@ namespace FlightClockBf109
 			this.cmndContxtInstrFmLock = new System.Windows.Forms.ToolStripMenuItem();
 			this.cmndContxtInstrFmBezel = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-			this.dmmyCmndContxtInstrFmResize = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
+			this.cmndContxtInstrFmResize = new System.Windows.Forms.ToolStripMenuItem();
+			this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.cmndContxtInstrFmClose = new System.Windows.Forms.ToolStripMenuItem();
 			this.refresh_Timer = new System.Windows.Forms.Timer(this.components);
 			this.button_Timer = new System.Windows.Forms.Timer(this.components);
@@ -698,8 +698,8 @@ namespace FlightClockBf109
             this.cmndContxtInstrFmLock,
             this.cmndContxtInstrFmBezel,
             this.toolStripSeparator1,
-            this.dmmyCmndContxtInstrFmResize,
-            this.toolStripMenuItem1,
+            this.cmndContxtInstrFmResize,
+            this.toolStripSeparator2,
             this.cmndContxtInstrFmClose});
 			this.cmndContxtInstrFm.Name = "cmndContxtInstrFm";
 			this.cmndContxtInstrFm.Size = new System.Drawing.Size(186, 104);
@@ -730,18 +730,18 @@ namespace FlightClockBf109
 			this.toolStripSeparator1.Name = "toolStripSeparator1";
 			this.toolStripSeparator1.Size = new System.Drawing.Size(182, 6);
 			// 
-			// dmmyCmndContxtInstrFmResize
+			// cmndContxtInstrFmResize
 			// 
-			this.dmmyCmndContxtInstrFmResize.Image = ((System.Drawing.Image)(resources.GetObject("dmmyCmndContxtInstrFmResize.Image")));
-			this.dmmyCmndContxtInstrFmResize.Name = "dmmyCmndContxtInstrFmResize";
-			this.dmmyCmndContxtInstrFmResize.Size = new System.Drawing.Size(185, 22);
-			this.dmmyCmndContxtInstrFmResize.Text = "Reset Size";
-			this.dmmyCmndContxtInstrFmResize.Click += new System.EventHandler(this.cmndContxtInstrFmReset_Click);
+			this.cmndContxtInstrFmResize.Image = ((System.Drawing.Image)(resources.GetObject("cmndContxtInstrFmResize.Image")));
+			this.cmndContxtInstrFmResize.Name = "cmndContxtInstrFmResize";
+			this.cmndContxtInstrFmResize.Size = new System.Drawing.Size(185, 22);
+			this.cmndContxtInstrFmResize.Text = "Reset Size";
+			this.cmndContxtInstrFmResize.Click += new System.EventHandler(this.cmndContxtInstrFmReset_Click);
 			// 
-			// toolStripMenuItem1
+			// toolStripSeparator2
 			// 
-			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-			this.toolStripMenuItem1.Size = new System.Drawing.Size(182, 6);
+			this.toolStripSeparator2.Name = "toolStripSeparator2";
+			this.toolStripSeparator2.Size = new System.Drawing.Size(182, 6);
 			// 
 			// cmndContxtInstrFmClose
 			// 

@@ -194,7 +194,7 @@ public class ClockTests : IDisposable
 		Assert.True(until(() => minutes.Value >= 1));
 
 		simulator("paused=1");
-		Assert.True(until(() => field<bool>("simPaused1")));
+		Assert.True(until(() => field<bool>("simPaused")));
 		double paused = minutes.Value;
 		until(() => false, 1500);
 		Assert.Equal(paused, minutes.Value);
@@ -209,7 +209,7 @@ public class ClockTests : IDisposable
 		Assert.Equal("True", IniFiles.ReadInstrumentIni("STARTUP", "Position_Locked"));
 		mouse("OnMouseWheel", 100, 100, 120);
 		Assert.Equal(1.0, field<double>("displayScale"));
-		Assert.False(field<ToolStripMenuItem>("dmmyCmndContxtInstrFmResize").Enabled);
+		Assert.False(field<ToolStripMenuItem>("cmndContxtInstrFmResize").Enabled);
 		lockPosition.PerformClick();
 		Assert.Equal("False", IniFiles.ReadInstrumentIni("STARTUP", "Position_Locked"));
 
@@ -221,7 +221,7 @@ public class ClockTests : IDisposable
 		Assert.Null(IniFiles.ReadInstrumentIni("DisplayBezel", "Visible"));
 
 		mouse("OnMouseWheel", 100, 100, 480);
-		field<ToolStripMenuItem>("dmmyCmndContxtInstrFmResize").PerformClick();
+		field<ToolStripMenuItem>("cmndContxtInstrFmResize").PerformClick();
 		Assert.Equal(1.0, field<double>("displayScale"));
 		field<ToolStripMenuItem>("cmndContxtInstrFmClose").PerformClick();
 		Assert.True(form.IsDisposed);
