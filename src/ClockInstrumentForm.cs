@@ -242,7 +242,7 @@ namespace FlightClockBf109
 
 			setClockBezelStatus();
 			loadInstrumentPosition();
-			checkNightBrightStatus();
+			openMemoryMaps();
 
 			if (InstrumentSettings.lockInstrument)
 			{
@@ -347,7 +347,7 @@ namespace FlightClockBf109
 
 
 		// shared memory maps
-		private void checkNightBrightStatus()
+		private void openMemoryMaps()
 		{
 			AcfSystemsData.openOrCreate();
 			AcfSystemsData.initialize();
@@ -406,7 +406,7 @@ namespace FlightClockBf109
 				{
 					buttonHeld = true;
 					btnPressed = "SubHour";
-					System.Threading.Thread adjust = new System.Threading.Thread (new System.Threading.ThreadStart(sldrust));
+					System.Threading.Thread adjust = new System.Threading.Thread (new System.Threading.ThreadStart(sldrAdjust));
 					adjust.Start();
 				}
 				else
@@ -421,7 +421,7 @@ namespace FlightClockBf109
 				{
 					buttonHeld = true;
 					btnPressed = "AddHour";
-					System.Threading.Thread adjust = new System.Threading.Thread (new System.Threading.ThreadStart(sldrust));
+					System.Threading.Thread adjust = new System.Threading.Thread (new System.Threading.ThreadStart(sldrAdjust));
 					adjust.Start();
 				}
 				else
@@ -451,7 +451,7 @@ namespace FlightClockBf109
 			}
 		}
 
-		private void sldrust()
+		private void sldrAdjust()
 		{
 			int count = 0;
 			while (buttonHeld)
