@@ -127,7 +127,7 @@ namespace FlightClockBf109
 			double zoomDelta = 0;
 			if (this.instFormLocked == false)
 			{
-				zoomDelta = (double)((double)e.Delta / 1000 / 16);
+				zoomDelta = (double)e.Delta / 1000 / 16;
 				this.displayScale = this.displayScale + zoomDelta;
 				this.zoom(this.displayScale);
 				this.saveInstrumentPosition();
@@ -397,8 +397,7 @@ namespace FlightClockBf109
 
 		private void adjustTimeValues(string sw)
 		{
-			String[] values = new String[2];
-			values = sw.Split('|');
+			String[] values = sw.Split('|');
 
 			if (values[0] == "AddHour")
 			{
